@@ -60,8 +60,8 @@ namespace TestServerCode
 			var testString ="Bert";
 			var mockDateData = new Mock<IDateData>();
 			var controller = new HomeController(mockDateData.Object);
-			// This test never clears or sets the form, so the "Bert" it expects comes only from a
-			// value another test left in the shared collection.
+			frmCol.Clear();
+			frmCol.Set("txtField",testString);
 			var result = controller.InfoPost(frmCol) as ViewResult;
 			
 			Assert.AreEqual(result.ViewData["response"].ToString(), "Well howdy "+testString+" poster");
