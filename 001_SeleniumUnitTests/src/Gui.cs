@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using OpenQA.Selenium;
 using OpenQA.Selenium.Firefox;
@@ -78,6 +79,8 @@ namespace SeleniumUnitTests
             driver.FindElement(By.Id("txtField")).Clear();
             driver.FindElement(By.Id("txtField")).SendKeys("hello");            
             var wait = new WebDriverWait(driver, TimeSpan.FromSeconds(2));
+            // The answer to the last keystroke may come after SendKeys returns, so wait for it.
+            wait.Until(d => d.FindElement(By.Id("results")).Text == "Well howdy hello!");
             Assert.AreEqual("Well howdy hello!", driver.FindElement(By.Id("results")).Text);
 
         }
@@ -94,9 +97,8 @@ namespace SeleniumUnitTests
             // This reads the value through a script that reaches the input by its id as a global
             // name, not through the element.
             String fromDate = js.ExecuteScript("return datepickerFrom.value").ToString();
-            // A bare "11" passes whatever month and year are shown, because only the presence of
-            // the digits is checked.
-            Assert.IsTrue(fromDate.Contains("11"), fromDate, String.Format("From date is: {0}", fromDate));
+            // The day sits between the slashes of mm/dd/yyyy.
+            Assert.IsTrue(fromDate.Contains("/11/"), fromDate, String.Format("From date is: {0}", fromDate));
 
         }
 
@@ -110,10 +112,9 @@ namespace SeleniumUnitTests
             var wait = new WebDriverWait(driver, TimeSpan.FromSeconds(2));
             IJavaScriptExecutor js = driver as IJavaScriptExecutor;
             String fromDate = js.ExecuteScript("return datepickerFrom.value").ToString();
-            // Parsing and reformatting the field value follows the current culture, so the
-            // expected "08/11/2012 00:00:00" only matches where that culture writes dates this
-            // way.
-            Assert.AreEqual("08/11/2012 00:00:00", Convert.ToDateTime(fromDate).ToString());
+            // Parsed and written in the invariant culture, which reads and writes mm/dd/yyyy
+            // whatever the machine's culture.
+            Assert.AreEqual("08/11/2012 00:00:00", Convert.ToDateTime(fromDate, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture));
 
         }
 
@@ -126,8 +127,8 @@ namespace SeleniumUnitTests
             driver.FindElement(By.LinkText("2")).Click();
             IJavaScriptExecutor js = driver as IJavaScriptExecutor;
             String toDate = js.ExecuteScript("return datepickerTo.value").ToString();
-            // Any value containing the digit 2 passes, including one from a year like 2012.
-            Assert.IsTrue(toDate.Contains("2"), String.Format("To date is: {0}", toDate));
+            // The day sits between the slashes of mm/dd/yyyy.
+            Assert.IsTrue(toDate.Contains("/02/"), String.Format("To date is: {0}", toDate));
 
         }
     }
