@@ -44,7 +44,7 @@ namespace TestServerCode
 		{	
 			var mockDateData = new DateData() ;
 			
-			var controller = new HomeController((IDateData)mockDateData);
+			var controller = new HomeController(mockDateData);
 			var result = controller.Index() as ViewResult;
 			
 			Assert.AreEqual(typeof(DateData), result.Model.GetType());

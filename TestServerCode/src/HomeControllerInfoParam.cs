@@ -48,7 +48,7 @@ namespace TestServerCode
 			frmCol.Clear();
 			frmCol.Set("txtField","Bert");
 
-			var controller = new HomeController((IDateData)mockDateData);
+			var controller = new HomeController(mockDateData);
 			var result = controller.InfoPost(frmCol) as ViewResult;
 			
 			Assert.AreEqual(typeof(DateData), result.Model.GetType());
